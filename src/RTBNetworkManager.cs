@@ -48,6 +48,7 @@ public class RTBNetworkManager
     /// <param name="sceneID">Scene ID</param>
     public void SendPostRequest(AdFormat requestedAdType, int sceneIndex, PlaceholderName sceneID)
     {
+        UnityEngine.Object.FindObjectOfType<NetworkLayer>().StartCoroutine(getAdNetworksListFromAPI(requestedAdType, sceneIndex, sceneID));
     }
     #endregion
 

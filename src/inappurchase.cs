@@ -230,6 +230,7 @@ public class inappurchase : MonoBehaviour {
     public void watchVideo ()
 	{
         Play_ButtonClickSound();
+        ShowAd();
 	}
     public void OK()
     {
@@ -261,11 +262,14 @@ public class inappurchase : MonoBehaviour {
 		{
 		case ShowResult.Failed:
 			Debug.Log("Ad failed");
+			ifVideoNotWatched();
 			break;
 		case ShowResult.Finished:
+			RewardedVideoAdCompleted();
 			break;
 		case ShowResult.Skipped:
 			Debug.Log("Ad Skipped");
+			ifVideoNotWatched();
 			break;
 		}
 	}
