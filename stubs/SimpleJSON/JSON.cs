@@ -53,7 +53,7 @@ namespace SimpleJSON
 
         public override int Count => items.Count;
         public override void Add(string key, JSONNode item) => items[key] = item;
-        public override string ToString() => "{" + string.Join(",", items.Select(i => JsonSerializer.Serialize(i.Key) + ":" + i.Value)) + "}";
+        public override string ToString() => "{" + string.Join(",", items.Select(i => JsonSerializer.Serialize(i.Key) + ":" + i.Value.ToString())) + "}";
     }
 
     public class JSONArray : JSONNode
