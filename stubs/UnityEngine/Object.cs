@@ -124,7 +124,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Transform parent { get; private set; }
-        readonly List<Transform> children = new List<Transform>();
+        internal readonly List<Transform> children = new List<Transform>();
         Vector3 localPosition;
         Quaternion localRotation = Quaternion.identity;
 
