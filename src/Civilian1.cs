@@ -14,6 +14,7 @@ public class Civilian1 : MonoBehaviour {
     NavMeshAgent agent;//Navmesh for moving 
     public AudioClip Die_Sound;
     AudioSource audio;
+    bool dying;
     void Start () {
 		audio = GetComponent<AudioSource>();
         agent = gameObject.GetComponent<NavMeshAgent>();
@@ -36,8 +37,9 @@ public class Civilian1 : MonoBehaviour {
         {
             anim.Play("Run");
         }
-        else if (dist < 10 && gamobj.Attac_Civilian)
+        else if (dist < 10 && gamobj.Attac_Civilian && !dying)
         {
+            dying = true;
             agent.Stop();
             gamobj.joystick.SetActive(false);
             StartCoroutine(deathwait2());

@@ -32,6 +32,12 @@ public class IAPController : MonoBehaviour {
         SIS.IAPManager.purchaseFailedEvent += PurchaseFailed;
     }
 
+    void OnDisable ()
+    {
+        SIS.IAPManager.purchaseSucceededEvent -= PurchaseSuccess;
+        SIS.IAPManager.purchaseFailedEvent -= PurchaseFailed;
+    }
+
     public void PurchaseFailed (string error)
     {
         print("ads hasn't removed");

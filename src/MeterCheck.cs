@@ -8,6 +8,7 @@ public class MeterCheck : MonoBehaviour {
 	JoystickEvent joystick;
 	gameplay gamobj;
 	public Rigidbody rd;
+	bool thrown;
 	// Use this for initialization
 	void Start () {
 		rd = GetComponent<Rigidbody> ();
@@ -19,7 +20,8 @@ public class MeterCheck : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		dist = Vector3.Distance (transform.position, Gorilla [inappurchase.count].position);
-		if (dist < 15 && joystick.attacktrig2) {
+		if (dist < 15 && joystick.attacktrig2 && !thrown) {
+			thrown = true;
 			rd.AddForce (50, 15, 0,ForceMode.Impulse);
 			StartCoroutine (wait ());
 		}

@@ -86,8 +86,8 @@ public class PlayerCol : MonoBehaviour {
 			} else {
 				col.gameObject.GetComponent<Rigidbody> ().AddForce (transform.forward * speed);
 			}
-			//9=PayPhone
-		} else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 9) {
+			//14=Newzbox
+		} else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 14) {
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
 				gamobj.Lamposttrig = true;

@@ -83,9 +83,9 @@ public class PlayerControl : MonoBehaviour{
 
 	void Start(){
 		Forced.SetActive (false);
-		// A static flag survives scene reloads, so a stale true is cleared here. Otherwise it
-		// would block attack 1.
-		attack = false;
+		// Static flags survive scene reloads, so a stale true is cleared here. Otherwise it
+		// would block every attack.
+		attack = attack2 = attack3 = false;
 		// WaitForSeconds uses scaled time. At timeScale 0 the attack and death waits would never
 		// end.
 		Time.timeScale = 1;

@@ -107,6 +107,7 @@ public class RTBNetworkManager
         }
 
         JSONNode node = JSON.Parse(getResponseString(mediation_www));
+        mediation_www.Dispose();
 
         if (node != null && node["message"] != null && node["message"].ToString().Contains("completed"))
         {

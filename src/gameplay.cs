@@ -281,10 +281,11 @@ public class gameplay : MonoBehaviour
             leveltxt.text = levelsore.ToString();
             ForcTrig = false;
         }
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKey(KeyCode.Escape) && !successwind.enabled && !failwind.enabled && !Startcanvas.enabled)
         {
             pausewind.enabled = true;
             joystick.SetActive(false);
+            Time.timeScale = 0;
         }
         if (civildead)
         {

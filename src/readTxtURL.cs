@@ -35,7 +35,7 @@ public class readTxtURL : MonoBehaviour
     {
         WWW WWWiconURL = new WWW(string.Empty + (iconURL));
         yield return WWWiconURL;
-        if (WWWiconURL.isDone)
+        if (WWWiconURL.isDone && string.IsNullOrEmpty(WWWiconURL.error))
         {
             Sprite effectSprite = new Sprite();
             effectSprite = Sprite.Create(WWWiconURL.texture, new Rect(0f, 0f, WWWiconURL.texture.width, WWWiconURL.texture.height), new Vector2(50.0f, 50f));
@@ -72,7 +72,11 @@ public class readTxtURL : MonoBehaviour
         if (www.isDone)
         {
             if (www.error != null)
+            {
                 Debug.Log("Error .. " + www.error);
+                btnObject.SetActive(false);
+                btnObject1.SetActive(false);
+            }
             else
             {
                 string[] linksTags = www.text.Split('^');

@@ -56,6 +56,8 @@ public class LevelTests : Play
         Assert.Contains("window FailWindow: Total=\"321\"", Screen);
         Assert.Equal(1, Count(Printed, "intervalmissionfail"));
         Assert.Equal(0, Time.timeScale);
+        Run("key Escape");
+        Assert.DoesNotContain("PauseWindow", Screen);
     }
 
     [Fact]
@@ -109,8 +111,9 @@ public class LevelTests : Play
         Run("click Resume");
         Assert.DoesNotContain("PauseWindow", Screen);
         Assert.Equal(1, Time.timeScale);
-        Run("key Escape");
+        Run("key Escape", "wait 1");
         Assert.Contains("window PauseWindow", Screen);
+        Assert.Contains("Timer=\"149\"", Screen);
     }
 
     [Fact]
@@ -120,7 +123,7 @@ public class LevelTests : Play
         Run("click OK", "wait 5.1", "click Next", "wait 2.1");
         Assert.Equal("A2", MadLevel.arguments);
         Assert.Contains("250分", Screen);
-        Run("click OK", "key Escape", "click Next", "wait 2.1");
+        Run("click OK", "key Escape", "click Next", "click Resume", "wait 2.1");
         Assert.StartsWith("scene Madlevel", Screen);
         Level(20).levelsore = 1500;
         Run("click OK", "wait 5.1", "click Next", "wait 2.1");
@@ -182,7 +185,9 @@ public class LevelTests : Play
         Assert.Contains("Character0 plays attack3", Printed);
         Run("wait 1", "key Fire2");
         Assert.Contains("Character0 plays attack2", Printed);
-        Run("wait 2.7");
+        Level(1);
+        Run("click OK", "key Fire1");
+        Assert.Equal(2, Count(Printed, "plays attack\n"));
     }
 
     [Fact]
@@ -221,7 +226,7 @@ public class LevelTests : Play
     [InlineData("Leaves1", null, "leaves", 6)]
     [InlineData("Hydrant1", null, "hydrant", 6)]
     [InlineData("ParkedCar1", null, "car", 6)]
-    [InlineData("Box1", null, null, 0)]
+    [InlineData("Box1", "BrokenNewzbox", "payphone", 6)]
     public void EachPropLayerHasItsBrokenPrefabAndSound(string prop, string prefab, string sound, int score)
     {
         gameplay game = Level(1);
@@ -246,6 +251,7 @@ public class LevelTests : Play
         Assert.Contains("sound: scream", Printed);
         Assert.DoesNotContain("Attack1", Screen);
         Run("wait 2.6");
+        Assert.Equal(1, Count(Printed, "sound: scream"));
         Assert.DoesNotContain("Civilian1", Screen);
         Assert.Contains("Civilian2", Screen);
         Assert.Contains("Score=\"20\"", Screen);
@@ -258,12 +264,12 @@ public class LevelTests : Play
         gameplay game = Level(1);
         Run("click OK", "click Attack2");
         Vector3 thrown = Named("Car1").GetComponent<Rigidbody>().velocity;
-        Assert.True(thrown.x >= 50);
+        Assert.Equal(50, thrown.x);
         Assert.Equal(0.3, thrown.y / thrown.x, 3);
         Assert.Equal(0, Named("Car2").GetComponent<Rigidbody>().velocity.x);
         Run("wait 1.1");
         Assert.False(Find<JoystickEvent>().attacktrig2);
-        Assert.True(game.levelsore > 0);
+        Assert.Equal(1, game.levelsore);
         Run("wait 5");
         Assert.DoesNotContain("Car1", Screen);
         Assert.Contains("Car2", Screen);

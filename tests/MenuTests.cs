@@ -95,6 +95,7 @@ public class MenuTests : Play
         Run("click Share");
         Assert.Contains("android: android.content.Intent.setAction(android.content.Intent.ACTION_SEND)", Printed);
         Assert.Contains("android: android.content.Intent.setType(text/plain)", Printed);
+        Assert.Contains("android: android.content.Intent.putExtra(android.content.Intent.EXTRA_TEXT, https://play.google.com/store/apps/details?id=com.lorletor.policehillcriminalchase)", Printed);
         Assert.Contains("android: currentActivity.startActivity(android.content.Intent)", Printed);
     }
 

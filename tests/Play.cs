@@ -22,7 +22,6 @@ public abstract class Play : IDisposable
     {
         Console.SetOut(output);
         Server.Start();
-        PlayerControl.attack2 = PlayerControl.attack3 = false;
         Host.Start();
     }
 
