@@ -86,160 +86,140 @@ public class gameplay : MonoBehaviour
             MyTimer = 150;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[0].transform.position;
-            string ss = "摧毁能摧毁的一切，150分完成任务";
-            lvl.text = ss;
+            lvl.text = "摧毁能摧毁的一切，150分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A2")
         {
             MyTimer = 150;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[1].transform.position;
-            string ss1 = "摧毁能摧毁的一切，250分完成任务";
-            lvl.text = ss1;
+            lvl.text = "摧毁能摧毁的一切，250分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A3")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[2].transform.position;
-            string ss2 = "摧毁能摧毁的一切，350分完成任务";
-            lvl.text = ss2;
+            lvl.text = "摧毁能摧毁的一切，350分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A4")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[3].transform.position;
-            string ss3 = "摧毁能摧毁的一切，450分完成任务";
-            lvl.text = ss3;
+            lvl.text = "摧毁能摧毁的一切，450分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A5")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[4].transform.position;
-            string ss4 = "摧毁能摧毁的一切，570分完成任务";
-            lvl.text = ss4;
+            lvl.text = "摧毁能摧毁的一切，570分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A6")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[5].transform.position;
-            string ss5 = "摧毁能摧毁的一切，650分完成任务";
-            lvl.text = ss5;
+            lvl.text = "摧毁能摧毁的一切，650分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A7")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[6].transform.position;
-            string ss6 = "摧毁能摧毁的一切，750分完成任务";
-            lvl.text = ss6;
+            lvl.text = "摧毁能摧毁的一切，750分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A8")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[7].transform.position;
-            string ss7 = "摧毁能摧毁的一切，850分完成任务";
-            lvl.text = ss7;
+            lvl.text = "摧毁能摧毁的一切，850分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A9")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[8].transform.position;
-            string ss8 = "摧毁能摧毁的一切，950分完成任务";
-            lvl.text = ss8;
+            lvl.text = "摧毁能摧毁的一切，950分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A10")
         {
             MyTimer = 350;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[9].transform.position;
-            string ss9 = "摧毁能摧毁的一切，850分完成任务";
-            lvl.text = ss9;
+            lvl.text = "摧毁能摧毁的一切，850分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A11")
         {
             MyTimer = 600;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[10].transform.position;
-            string ss10 = "摧毁能摧毁的一切，950分完成任务";
-            lvl.text = ss10;
+            lvl.text = "摧毁能摧毁的一切，950分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A12")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[11].transform.position;
-            string ss11 = "摧毁能摧毁的一切，950分完成任务";
-            lvl.text = ss11;
+            lvl.text = "摧毁能摧毁的一切，950分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A13")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[12].transform.position;
-            string ss12 = "摧毁能摧毁的一切，950分完成任务";
-            lvl.text = ss12;
+            lvl.text = "摧毁能摧毁的一切，950分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A14")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[13].transform.position;
-            string ss13 = "摧毁能摧毁的一切，1100分完成任务";
-            lvl.text = ss13;
+            lvl.text = "摧毁能摧毁的一切，1100分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A15")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[14].transform.position;
-            string ss14 = "摧毁能摧毁的一切，1200分完成任务";
-            lvl.text = ss14;
+            lvl.text = "摧毁能摧毁的一切，1200分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A16")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[15].transform.position;
-            string ss15 = "摧毁能摧毁的一切，1250分完成任务";
-            lvl.text = ss15;
+            lvl.text = "摧毁能摧毁的一切，1250分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A17")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[16].transform.position;
-            string ss16 = "摧毁能摧毁的一切，1300分完成任务";
-            lvl.text = ss16;
+            lvl.text = "摧毁能摧毁的一切，1300分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A18")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[17].transform.position;
-            string ss17 = "摧毁能摧毁的一切，1350分完成任务";
-            lvl.text = ss17;
+            lvl.text = "摧毁能摧毁的一切，1350分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A19")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[18].transform.position;
-            string ss18 = "摧毁能摧毁的一切，1400分完成任务";
-            lvl.text = ss18;
+            lvl.text = "摧毁能摧毁的一切，1400分完成任务";
         }
         if (MadLevelManager.MadLevel.arguments == "A20")
         {
             MyTimer = 650;
             Startcanvas.enabled = true;
             Player_1[0].transform.position = Player_pos[19].transform.position;
-            string ss19 = "摧毁能摧毁的一切，1500分完成任务";
-            lvl.text = ss19;
+            lvl.text = "摧毁能摧毁的一切，1500分完成任务";
         }
     }
     public void ok()
@@ -257,8 +237,7 @@ public class gameplay : MonoBehaviour
         if (MyTimer > 1 && !Stoptime)
         {
             MyTimer -= Time.deltaTime;
-            int roundoff = Mathf.FloorToInt(MyTimer);
-            Time1.text = roundoff.ToString();
+            Time1.text = Mathf.FloorToInt(MyTimer).ToString();
         }
         else if (MyTimer < 1)
         {
