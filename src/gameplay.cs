@@ -54,7 +54,7 @@ public class gameplay : MonoBehaviour
     void Start()
     { 
         MyAdsManager.Instance.ShowAd(MyAdsTypes.BANNER, "bannergame");
-        fistfail = true;
+        firstFail = true;
         Time.timeScale = 1;
         audio = GetComponent<AudioSource>();
         audio.volume = 1;
@@ -241,10 +241,10 @@ public class gameplay : MonoBehaviour
         }
         else if (MyTimer < 1)
         {
-            if (fistfail)
+            if (firstFail)
             {
                 MyAdsManager.Instance.ShowAd(MyAdsTypes.INTERSTITIAL, "intervalmissionfail");
-                fistfail = false;
+                firstFail = false;
             }
            
             MyTimer = 0;
@@ -280,203 +280,203 @@ public class gameplay : MonoBehaviour
         }
         if (MadLevelManager.MadLevel.arguments == "A1" ) 
         {
-            if (levelsore >= 150 && j == 0)
+            if (levelsore >= 150 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                
             }
         }
         if (MadLevelManager.MadLevel.arguments == "A2" )
         {
-            if (levelsore >= 250 && j == 0)
+            if (levelsore >= 250 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
             }
         }
         if (MadLevelManager.MadLevel.arguments == "A3" )
         {
-            if (levelsore >= 350 && j == 0)
+            if (levelsore >= 350 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                
             }
         }
         if (MadLevelManager.MadLevel.arguments == "A4" )
         {
-            if (levelsore >= 450 && j == 0)
+            if (levelsore >= 450 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                 
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A5" )
         {
-            if (levelsore >= 570 && j == 0)
+            if (levelsore >= 570 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                 
             }
                
         }
         if (MadLevelManager.MadLevel.arguments == "A6" )
         {
-            if (levelsore >= 650 && j == 0)
+            if (levelsore >= 650 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
             
             }
             
         }
         if (MadLevelManager.MadLevel.arguments == "A7")
         {
-            if (levelsore >= 750 && j == 0)
+            if (levelsore >= 750 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
             
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A8")
         {
-            if (levelsore >= 850 && j == 0)
+            if (levelsore >= 850 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
               
             }
                
         }
         if (MadLevelManager.MadLevel.arguments == "A9")
         {
-            if (levelsore >= 950 && j == 0)
+            if (levelsore >= 950 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                 
             }
               
         }
         if (MadLevelManager.MadLevel.arguments == "A10" )
         {
-            if (levelsore >= 850 && j == 0)
+            if (levelsore >= 850 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                
             }
                
         }
         if (MadLevelManager.MadLevel.arguments == "A11" )
         {
-            if (levelsore >= 950 && j == 0)
+            if (levelsore >= 950 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A12" )
         {
-            if (levelsore >= 950 && j == 0)
+            if (levelsore >= 950 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A13" )
         {
-            if (levelsore >= 950 && j == 0)
+            if (levelsore >= 950 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                 
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A14" )
         {
-            if (levelsore >= 1100 && j == 0)
+            if (levelsore >= 1100 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
               
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A15" )
         {
-            if (levelsore >= 1200 && j == 0)
+            if (levelsore >= 1200 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                
             }
                
         }
         if (MadLevelManager.MadLevel.arguments == "A16" )
         {
-            if (levelsore >= 1250 && j == 0)
+            if (levelsore >= 1250 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                 
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A17" )
         {
-            if (levelsore >= 1300 && j == 0)
+            if (levelsore >= 1300 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                
             }
               
         }
         if (MadLevelManager.MadLevel.arguments == "A18" )
         {
-            if (levelsore >= 1350 && j == 0)
+            if (levelsore >= 1350 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
               
             }
                
         }
         if (MadLevelManager.MadLevel.arguments == "A19" )
         {
-            if (levelsore >= 1400 && j == 0)
+            if (levelsore >= 1400 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                 
             }
                 
         }
         if (MadLevelManager.MadLevel.arguments == "A20" )
         {
-            if (levelsore >= 1500 && j == 0)
+            if (levelsore >= 1500 && successStarted == 0)
             {
                 StartCoroutine(waitsuccess());
-                j = 1;
+                successStarted = 1;
                 
             }
                 
         }
       
     }
-    int j ;
+    int successStarted;
     IEnumerator waitsuccess()
     {
         MyAdsManager.Instance.ShowAd(MyAdsTypes.INTERSTITIAL, "intervalmissionclear");
@@ -596,7 +596,7 @@ public class gameplay : MonoBehaviour
     {
         AudioSource.PlayClipAtPoint(sound_touch, transform.position);
     }
-    bool fistfail;
+    bool firstFail;
     void AttackClick()
     {
         System.Random random = new System.Random();
