@@ -6,9 +6,9 @@ public class Civilian1 : MonoBehaviour {
     public Transform[] Gorilla;
     float dist;
     Animator anim;
-    GameObject player1;
-    JoystickEvent joystick1;
-    gameplay gamobj;
+    GameObject player;
+    JoystickEvent joystick;
+    gameplay game;
     public Transform[] waypoints;
     public int next; //index of next waypoint
     NavMeshAgent agent;//Navmesh for moving 
@@ -18,31 +18,31 @@ public class Civilian1 : MonoBehaviour {
     void Start () {
 		audio = GetComponent<AudioSource>();
         agent = gameObject.GetComponent<NavMeshAgent>();
-        gamobj = FindObjectOfType(typeof(gameplay)) as gameplay;
-        joystick1 = FindObjectOfType(typeof(JoystickEvent)) as JoystickEvent;
+        game = FindObjectOfType(typeof(gameplay)) as gameplay;
+        joystick = FindObjectOfType(typeof(JoystickEvent)) as JoystickEvent;
         anim = GetComponent<Animator>();
     }
     void Update()
     {
-        player1 = GameObject.FindGameObjectWithTag("Player").gameObject;
-        if (player1 != null)
+        player = GameObject.FindGameObjectWithTag("Player").gameObject;
+        if (player != null)
         {
             dist = Vector3.Distance(this.transform.position, Gorilla[inappurchase.count].position);
         }
-        if (dist > 30 && !gamobj.ForcTrig)
+        if (dist > 30 && !game.ForcTrig)
         {
             anim.Play("Walk");
         }
-        else if (dist < 30 && dist > 10 && !gamobj.ForcTrig)
+        else if (dist < 30 && dist > 10 && !game.ForcTrig)
         {
             anim.Play("Run");
         }
-        else if (dist < 10 && gamobj.Attac_Civilian && !dying)
+        else if (dist < 10 && game.Attac_Civilian && !dying)
         {
             dying = true;
             agent.Stop();
-            gamobj.joystick.SetActive(false);
-            StartCoroutine(deathwait2());
+            game.joystick.SetActive(false);
+            StartCoroutine(deathwait());
         }
         else if (dist > 10)
         {
@@ -56,15 +56,15 @@ public class Civilian1 : MonoBehaviour {
         }
     
 }
-    IEnumerator deathwait2()
+    IEnumerator deathwait()
     {
        
             anim.Play("Die");
         AudioSource.PlayClipAtPoint(Die_Sound, transform.position);
         yield return new WaitForSeconds(2.5f);
-        gamobj.joystick.SetActive(true);
-        gamobj.civildead = true;
+        game.joystick.SetActive(true);
+        game.civildead = true;
         gameObject.SetActive(false);
-        gamobj.Attac_Civilian = false;
+        game.Attac_Civilian = false;
     }
 }

@@ -6,14 +6,14 @@ public class MeterCheck : MonoBehaviour {
 	public Transform[] Gorilla;
 	public float dist;
 	JoystickEvent joystick;
-	gameplay gamobj;
+	gameplay game;
 	public Rigidbody rd;
 	bool thrown;
 	// Use this for initialization
 	void Start () {
 		rd = GetComponent<Rigidbody> ();
 		joystick = FindObjectOfType (typeof(JoystickEvent)) as JoystickEvent;
-		gamobj = FindObjectOfType (typeof(gameplay)) as gameplay;
+		game = FindObjectOfType (typeof(gameplay)) as gameplay;
 		
 	}
 	
@@ -29,7 +29,7 @@ public class MeterCheck : MonoBehaviour {
 	IEnumerator wait(){
 		yield return new WaitForSeconds (1);
 		joystick.attacktrig2 = false;
-		gamobj.ForcTrig = true;
+		game.ForcTrig = true;
 		yield return new WaitForSeconds (5);
 		gameObject.SetActive (false);
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 public class PlayerCol : MonoBehaviour {
 	
 	private float dist;
-	gameplay gamobj;
+	gameplay game;
 	public GameObject lamp;
 	public GameObject umbrella;
 	public GameObject PayPhone;
@@ -19,7 +19,7 @@ public class PlayerCol : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		gamobj = FindObjectOfType (typeof(gameplay)) as gameplay;
+		game = FindObjectOfType (typeof(gameplay)) as gameplay;
 		}
 	
 	// Update is called once per frame
@@ -32,7 +32,7 @@ public class PlayerCol : MonoBehaviour {
 		if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 8) {//8=lamposts
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				Instantiate (lamp, col.transform.position, col.transform.rotation);
 				AudioSource.PlayClipAtPoint (Street_Sound, transform.position);
@@ -42,7 +42,7 @@ public class PlayerCol : MonoBehaviour {
 		} else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 11) {//11=umbrella
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				Instantiate (umbrella, col.transform.position, col.transform.rotation);
 			} else {
@@ -51,7 +51,7 @@ public class PlayerCol : MonoBehaviour {
 		} else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 13) {//13=hydrant
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				AudioSource.PlayClipAtPoint (Hydrant_sound, transform.position);
 			} else {
@@ -60,7 +60,7 @@ public class PlayerCol : MonoBehaviour {
 		} else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 12) {//12=leaves
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				AudioSource.PlayClipAtPoint (Leaves_Sound, transform.position);
 			} else {
@@ -69,7 +69,7 @@ public class PlayerCol : MonoBehaviour {
 		}else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 9) {//9=PayPhone
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				Instantiate (PayPhone, col.transform.position, col.transform.rotation);
 				AudioSource.PlayClipAtPoint (PayPhone_Sound, transform.position);
@@ -79,7 +79,7 @@ public class PlayerCol : MonoBehaviour {
 		} else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 10) {//10=bench
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				Instantiate (bench, col.transform.position, col.transform.rotation);
 				AudioSource.PlayClipAtPoint (Wood_Sound, transform.position);
@@ -90,7 +90,7 @@ public class PlayerCol : MonoBehaviour {
 		} else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 14) {
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				Instantiate (Newzbox, col.transform.position, col.transform.rotation);
 				AudioSource.PlayClipAtPoint (PayPhone_Sound, transform.position);
@@ -101,7 +101,7 @@ public class PlayerCol : MonoBehaviour {
 		 else if (col.gameObject.tag == "Lampost" && col.gameObject.layer == 15) {//15=car
 			if (col.gameObject.GetComponent<Rigidbody> ().drag == 0) {
 				col.gameObject.GetComponent<Rigidbody> ().drag = 1;	
-				gamobj.Lamposttrig = true;
+				game.Lamposttrig = true;
 				col.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
 				AudioSource.PlayClipAtPoint (Car_Sound, transform.position);
 			} else {
