@@ -27,14 +27,14 @@ public class inappurchase : MonoBehaviour {
 
 	private AudioSource audio;
 	private AudioClip defaultClip;
-	public static inappurchase ap;
+	public static inappurchase instance;
 	int scorecount;
-	int p;
-	int q;
+	int shown;
+	int hidden;
 
 	void Start ()
 	{
-		ap = this;
+		instance = this;
 		count = 0;
 		audio = GetComponent<AudioSource>();
 		audio.volume = 1f;
@@ -82,30 +82,30 @@ public class inappurchase : MonoBehaviour {
 	public void nextteam ()
 	{
         Play_ButtonClickSound();
-        if (p < 2 || p==0) {
-			p++;
-			q = p - 1;
+        if (shown < 2 || shown==0) {
+			shown++;
+			hidden = shown - 1;
 			count = count + 1;
 			Debug.Log (count);
 			buy.gameObject.SetActive (false);
 			play.gameObject.SetActive (true);
-			bikes [p].SetActive (true);
-			bikes [q].SetActive (false);
+			bikes [shown].SetActive (true);
+			bikes [hidden].SetActive (false);
             
 		}
 	}
 	public void backteam ()
 	{
         Play_ButtonClickSound();
-        if (p >0) {            
-			p--;
-			q = p + 1;
+        if (shown >0) {            
+			shown--;
+			hidden = shown + 1;
 			count = count - 1;
 			Debug.Log (count);
 			buy.gameObject.SetActive (false);
 			play.gameObject.SetActive (true);
-			bikes [p].SetActive (true);
-			bikes [q].SetActive (false);       
+			bikes [shown].SetActive (true);
+			bikes [hidden].SetActive (false);       
 		}
 	}
 	public void bikeselect ()
@@ -249,14 +249,14 @@ public class inappurchase : MonoBehaviour {
 	public void ShowAd(string zone="rewardedVideo")
 	{
 		ShowOptions options = new ShowOptions();
-		options.resultCallback = AdCallbackhanler;
+		options.resultCallback = AdCallbackHandler;
 		if(Advertisement.IsReady(zone))
 		{
 			Advertisement.Show(zone,options);
 		}
 	}
 
-	void AdCallbackhanler(ShowResult result)
+	void AdCallbackHandler(ShowResult result)
 	{
 		switch(result)
 		{

@@ -91,7 +91,7 @@ public class ShopTests : Play
         Shop(100);
         PlayerPrefs.SetInt("car1", 1);
         Run("click Next", "click Select");
-        typeof(inappurchase).GetMethod("AdCallbackhanler", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Find<inappurchase>(), new object[] { result });
+        typeof(inappurchase).GetMethod("AdCallbackHandler", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Find<inappurchase>(), new object[] { result });
         Assert.Equal(0, PlayerPrefs.GetInt("car1"));
         Assert.Contains("[Buy]", Screen);
         Assert.DoesNotContain("[Play]", Screen);
