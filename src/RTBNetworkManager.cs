@@ -57,11 +57,11 @@ public class RTBNetworkManager
     /// <summary>
     /// Makes a network call for adnetwork list
     /// </summary>
-    WWW NetworkCall(int url, string strJson)
+    WWW NetworkCall(int api, string strJson)
     {
         NetworkLayer nw = UnityEngine.Object.FindObjectOfType<NetworkLayer>();
         if (nw != null)
-            return nw.syncWithServer(url, strJson);
+            return nw.syncWithServer(api, strJson);
         return null;
     }
 
@@ -75,26 +75,26 @@ public class RTBNetworkManager
         json["region"] = PlayerPrefs.GetString("ConsoliAds_Region", string.Empty);
         json["sceneID"].AsInt = (int)sceneID;
         json["adType"].AsInt = (int)requestedAdType;
-        string responseJson = CAAdnetworkUtils.CompressJson(json.ToString());
+        string requestJson = CAAdnetworkUtils.CompressJson(json.ToString());
 
-        WWW mediation_www = NetworkCall(RestAPIs.GetRTBList, responseJson);
-        float counter2 = 0;
-        float counter2Limit = 3;
-        bool wasTimedOut2 = false;
+        WWW mediation_www = NetworkCall(RestAPIs.GetRTBList, requestJson);
+        float counter = 0;
+        float counterLimit = 3;
+        bool wasTimedOut = false;
 
 
         while (!mediation_www.isDone)
         {
-            if (counter2 > counter2Limit)
+            if (counter > counterLimit)
             {
-                wasTimedOut2 = true;
+                wasTimedOut = true;
                 break;
             }
-            counter2 += Time.deltaTime;
+            counter += Time.deltaTime;
             yield return null;
         }
 
-        if (wasTimedOut2 || !string.IsNullOrEmpty(mediation_www.error))
+        if (wasTimedOut || !string.IsNullOrEmpty(mediation_www.error))
         {
             CALogManager.Instance.Log(CALogManager.LogType.DEV,
                                            this.GetType().Name,
@@ -113,7 +113,7 @@ public class RTBNetworkManager
         {
             if (node["sessionToken"] != null)
             {
-                PlayerPrefs.SetString("sessionToken", (string)node["sessionToken"]);
+                PlayerPrefs.SetString("sessionToken", node["sessionToken"]);
             }
             RTBManager.Instance.onRequestSucceedWithScene(requestedAdType, sceneIndex, convertResponseToScene(node, requestedAdType));
         }
