@@ -155,9 +155,9 @@ public class mainmenu : MonoBehaviour
 		if (Input.GetKeyUp(KeyCode.Escape))
 		{
 			MyAdsManager.Instance.ShowAd(MyAdsTypes.INTERSTITIAL, "intervalexitgame");
-			AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-			jo.Call("onExit");
+			AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity.Call("onExit");
 		}
 	}
 

@@ -33,12 +33,11 @@ public class readTxtURL : MonoBehaviour
 
     IEnumerator LoadImage(string iconURL)
     {
-        WWW WWWiconURL = new WWW(string.Empty + (iconURL));
-        yield return WWWiconURL;
-        if (WWWiconURL.isDone && string.IsNullOrEmpty(WWWiconURL.error))
+        WWW iconWWW = new WWW(iconURL);
+        yield return iconWWW;
+        if (iconWWW.isDone && string.IsNullOrEmpty(iconWWW.error))
         {
-            Sprite effectSprite = new Sprite();
-            effectSprite = Sprite.Create(WWWiconURL.texture, new Rect(0f, 0f, WWWiconURL.texture.width, WWWiconURL.texture.height), new Vector2(50.0f, 50f));
+            Sprite effectSprite = Sprite.Create(iconWWW.texture, new Rect(0f, 0f, iconWWW.texture.width, iconWWW.texture.height), new Vector2(50.0f, 50f));
             btnObject.GetComponent<Image>().sprite = effectSprite;
             btnObject1.GetComponent<Image>().sprite = effectSprite;
         }
