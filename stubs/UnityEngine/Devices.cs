@@ -17,13 +17,8 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool isPlaying;
 
-        public void Play()
-        {
-            isPlaying = true;
-            Console.WriteLine("sound: " + clip?.name);
-        }
+        public void Play() => Console.WriteLine("sound: " + clip?.name);
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => Console.WriteLine("sound: " + clip?.name);
     }
@@ -92,14 +87,13 @@ namespace UnityEngine
     {
         public float drag;
         public bool isKinematic = true;
-        public float mass = 1;
         public Vector3 velocity;
 
         public void AddForce(Vector3 force) => AddForce(force.x, force.y, force.z, ForceMode.Force);
 
         public void AddForce(float x, float y, float z, ForceMode mode)
         {
-            velocity += new Vector3(x, y, z) * ((mode == ForceMode.Impulse ? 1 : Time.deltaTime) / mass);
+            velocity += new Vector3(x, y, z) * (mode == ForceMode.Impulse ? 1 : Time.deltaTime);
             Console.WriteLine(gameObject.name + " pushed, velocity " + velocity);
         }
     }
